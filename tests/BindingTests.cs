@@ -256,18 +256,11 @@ public unsafe class BindingTests
         Assert.Equal("said", Call(description, new DescriptionAttribute("said")));
         Assert.Null(Call(description, new DescriptionAttribute(null)));
 
-        var output = new System.IO.StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(output);
-        try
+        using (var output = new ConsoleCapture())
         {
             Call(Method(typeof(Console), "WriteLine", typeof(string)), "from a script");
+            Assert.Equal("from a script" + Environment.NewLine, output.ToString());
         }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        Assert.Equal("from a script" + Environment.NewLine, output.ToString());
         var colour = Console.ForegroundColor;
         Call(Method(typeof(Console), "set_ForegroundColor", typeof(ConsoleColor)), (int)ConsoleColor.Cyan);
         Assert.Equal(ConsoleColor.Cyan, Console.ForegroundColor);

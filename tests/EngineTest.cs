@@ -47,30 +47,31 @@ public abstract class EngineTest : IDisposable
         return done();
     }
 
-    /// <summary>
-    /// Runs the action with the console's output and error going to the returned text.
-    /// </summary>
-    protected static string Console(Action action)
-    {
-        var output = new StringWriter();
-        var (stdout, stderr) = (System.Console.Out, System.Console.Error);
-        System.Console.SetOut(output);
-        System.Console.SetError(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            System.Console.SetOut(stdout);
-            System.Console.SetError(stderr);
-        }
-        return output.ToString();
-    }
-
     public void Dispose()
     {
         foreach (var go in m_Created)
             UnityEngine.Object.Destroy(go);
+    }
+}
+
+/// <summary>
+/// Takes the console's output and error until disposed.
+/// </summary>
+public sealed class ConsoleCapture : StringWriter
+{
+    readonly TextWriter m_Out = Console.Out;
+    readonly TextWriter m_Error = Console.Error;
+
+    public ConsoleCapture()
+    {
+        Console.SetOut(this);
+        Console.SetError(this);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        Console.SetOut(m_Out);
+        Console.SetError(m_Error);
+        base.Dispose(disposing);
     }
 }

@@ -131,14 +131,12 @@ public class StartTests : EngineTest
         NetWorkConfig.ServerVersionUrl = $"http://127.0.0.1:{TestResourceServer.FreePort()}/PC/version.txt";
         try
         {
-            App app = null;
-            var log = Console(() =>
-            {
-                app = New("App").AddComponent<App>();
-                FramesUntil(() => false, 1);
-            });
+            using var log = new ConsoleCapture();
+            var app = New("App").AddComponent<App>();
 
-            Assert.Contains("获取服务器版本失败：" + NetWorkConfig.ServerVersionUrl, log);
+            Assert.True(FramesUntil(() => log.ToString().Contains("获取服务器版本失败")));
+            Assert.Contains("获取服务器版本失败：" + NetWorkConfig.ServerVersionUrl, log.ToString());
+            Frames(10);
             Assert.Null(app.AppDomain);
             Assert.False(File.Exists(m_HotfixPath + "Hotfix.dll"));
         }
@@ -152,14 +150,11 @@ public class StartTests : EngineTest
     public void AnEmptyOnlineVersionWaitsForTheUpdateToFinish()
     {
         Server.Files["/PC/version.txt"] = new byte[0];
-        App app = null;
-        var log = Console(() =>
-        {
-            app = New("App").AddComponent<App>();
-            FramesUntil(() => false, 1);
-        });
+        using var log = new ConsoleCapture();
+        var app = New("App").AddComponent<App>();
 
-        Assert.Contains("版本更新中请稍后重试", log);
+        Assert.True(FramesUntil(() => log.ToString().Contains("版本更新中请稍后重试")));
+        Frames(10);
         Assert.Null(app.AppDomain);
         Assert.False(File.Exists(m_HotfixPath + "version.txt"));
         Assert.Equal(new[] { "/PC/version.txt" }, Server.Requests.Select(r => r.Split(' ')[0]));
