@@ -50,6 +50,8 @@ public unsafe class BindingTests
 
     StackObject* Args { get { return m_Local + 1; } }
 
+    public static readonly TheoryData<string> Locations = new TheoryData<string> { "local", "script field", "host field", "static field", "array element" };
+
     object Invoke(MethodBase method, StackObject* esp, out ObjectTypes type)
     {
         var ret = m_Domain.RedirectMap[method](m_Intp, esp, m_Intp.ManagedStack, null, false);
@@ -139,11 +141,7 @@ public unsafe class BindingTests
     }
 
     [Theory]
-    [InlineData("local")]
-    [InlineData("script field")]
-    [InlineData("host field")]
-    [InlineData("static field")]
-    [InlineData("array element")]
+    [MemberData(nameof(Locations))]
     public void AnAdvancedEnumeratorIsWrittenBackWhereItWasRead(string location)
     {
         var enumerator = new Dictionary<string, string> { ["a"] = "1", ["b"] = "2" }.GetEnumerator();
@@ -169,11 +167,7 @@ public unsafe class BindingTests
     }
 
     [Theory]
-    [InlineData("local")]
-    [InlineData("script field")]
-    [InlineData("host field")]
-    [InlineData("static field")]
-    [InlineData("array element")]
+    [MemberData(nameof(Locations))]
     public void TryGetValueWritesItsOutValueThroughTheReference(string location)
     {
         var adaptors = typeof(Dictionary<Type, IEnumerableAdaptor.EnumerableAdaptor>);
