@@ -260,10 +260,6 @@ namespace ILRuntime.Runtime.Intepreter
                     esp->ObjectType = ObjectTypes.Long;
                     *(long*)&esp->Value = l;
                     break;
-                case ulong ul:
-                    esp->ObjectType = ObjectTypes.Long;
-                    *(ulong*)&esp->Value = ul;
-                    break;
                 case float f:
                     esp->ObjectType = ObjectTypes.Float;
                     *(float*)&esp->Value = f;

@@ -125,6 +125,12 @@ public class TextTests : EngineTest
         Assert.Equal(1, chat.transform.childCount);
         Assert.True(image.enabled);
         Assert.Equal(new Vector2(20, 20), image.rectTransform.sizeDelta);
+
+        // A destroyed image drops out of the pool and a new one takes its place.
+        Object.Destroy(image.gameObject);
+        chat.text = "<quad name=smile size=20 width=1 />";
+        Assert.Equal(1, chat.transform.childCount);
+        Assert.NotSame(image, chat.transform.GetChild(0).GetComponent<Image>());
     }
 
     OutLineText Outlined(string text)

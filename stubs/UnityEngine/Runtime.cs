@@ -93,8 +93,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        WindowsEditor,
-        WindowsPlayer,
         LinuxPlayer,
         Android,
         IPhonePlayer,
@@ -214,7 +212,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute() { }
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
 }
