@@ -95,14 +95,14 @@ public class ChatText : Text, IPointerClickHandler
     private void Update()
     {
         // Inspector toggle that pushes text through the setter once; the first run captures the
-        // currently displayed text.
+        // source text, or the displayed text when none was set through the setter.
         if(DoRefresh)
         {
             DoRefresh = false;
 
             if(this.DevText == null)
             {
-                this.DevText = text;
+                this.DevText = m_kSourceText ?? text;
             }
             this.text = this.DevText;
         }
@@ -176,7 +176,12 @@ public class ChatText : Text, IPointerClickHandler
             }
 
             img = match.Groups[1].Value;
-            size = float.Parse(match.Groups[2].Value);
+            size = float.Parse(match.Groups[2].Value.TrimEnd('%'), System.Globalization.CultureInfo.InvariantCulture);
+            // A percent size is relative to the font size.
+            if (match.Groups[2].Value.EndsWith("%"))
+            {
+                size = fontSize * size / 100;
+            }
 
             image = m_ImagesPool[m_ImagesVertexIndex.Count - 1];
             image.gameObject.hideFlags = HideFlags.None;

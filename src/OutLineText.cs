@@ -22,6 +22,7 @@ public class OutLineText : Text
     public float m_OutLineOffsetY;
 
     private UIVertex[] m_TempVerts = new UIVertex[4];
+    private Color32[] m_TempColors = new Color32[4];
 
     //重写原类里的这个方法
     protected override void OnPopulateMesh(VertexHelper toFill)
@@ -50,7 +51,7 @@ public class OutLineText : Text
         Vector2 roundingOffset = new Vector2(verts[0].position.x, verts[0].position.y) * unitsPerPixel;
         roundingOffset = PixelAdjustPoint(roundingOffset) - roundingOffset;
         toFill.Clear();
-        if (roundingOffset != Vector2.zero)
+        if (roundingOffset != Vector2.zero && !m_OutLine)
         {
             for (int i = 0; i < vertCount; ++i)
             {
@@ -71,9 +72,9 @@ public class OutLineText : Text
             {
                 int tempVertsIndex = i & 3;
                 m_TempVerts[tempVertsIndex] = verts[i];
+                m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
                 m_TempVerts[tempVertsIndex].position.x += roundingOffset.x;
                 m_TempVerts[tempVertsIndex].position.y += roundingOffset.y;
-                m_TempVerts[tempVertsIndex].position *= unitsPerPixel;
                 m_TempVerts[tempVertsIndex].uv1 = Vector2.zero;
                 if (tempVertsIndex == 3)
                 {
@@ -148,6 +149,9 @@ public class OutLineText : Text
 
     private void modifyText(VertexHelper helper, int i, int charYPos, int charXPos)
     {
+        //描边时每个字符先有八个阴影四边形，最后才是字符本身
+        int quadCount = m_OutLine ? 9 : 1;
+        i = i * quadCount + quadCount - 1;
         UIVertex vertex = new UIVertex();
         if (helper.currentVertCount > (i * 4)) //我们需要判断一下当前传入的字符数量是否超过了顶点数量
             helper.PopulateUIVertex(ref vertex, i * 4);//获取字符左下角顶点坐标
@@ -178,6 +182,13 @@ public class OutLineText : Text
             helper.SetUIVertex(vertex2, (i * 4) + 2);
         if (helper.currentVertCount > (i * 4) + 3)
             helper.SetUIVertex(vertex3, (i * 4) + 3);
+        //阴影四边形随字符一起移动
+        for (int k = (i - quadCount + 1) * 4; k < i * 4 && k < helper.currentVertCount; k++)
+        {
+            helper.PopulateUIVertex(ref vertex, k);
+            vertex.position = n.MultiplyPoint(vertex.position);
+            helper.SetUIVertex(vertex, k);
+        }
     }
 
     private void ApplyShadowZeroAlloc(ref UIVertex[] m_TempVerts, Color rEffectColor, float rEffectDistanceX, float rEffectDistanceY, VertexHelper rHelper)
@@ -188,6 +199,7 @@ public class OutLineText : Text
             pos.x += rEffectDistanceX;
             pos.y += rEffectDistanceY;
             m_TempVerts[i].position = pos;
+            m_TempColors[i] = m_TempVerts[i].color;
             m_TempVerts[i].color = rEffectColor;
         }
         rHelper.AddUIVertexQuad(m_TempVerts);
@@ -197,7 +209,7 @@ public class OutLineText : Text
             Vector3 pos = m_TempVerts[i].position;
             pos.x -= rEffectDistanceX;
             pos.y -= rEffectDistanceY;
-            m_TempVerts[i].color = this.color;
+            m_TempVerts[i].color = m_TempColors[i];
             m_TempVerts[i].position = pos;
         }
     }

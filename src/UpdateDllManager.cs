@@ -42,10 +42,11 @@ public class UpdateDllManager
             if (needDllUpdate)
             {
                 //需要更新Dll
-                App.Instance.StartCoroutine(DownloadDll(() =>
+                App.Instance.StartCoroutine(DownloadDll((bool isSuccess) =>
                 {
-                    //1、将当前版本重新写入本地缓存
-                    UpdateLocalDllVersion();
+                    //1、将当前版本重新写入本地缓存（下载失败则不写，下次启动重新下载）
+                    if (isSuccess)
+                        UpdateLocalDllVersion();
 
                     //2、Dll更新完成
                     if (onComplate != null)
@@ -65,8 +66,9 @@ public class UpdateDllManager
         });
     }
 
-    IEnumerator DownloadDll(UnityAction onComplete = null)
+    IEnumerator DownloadDll(UnityAction<bool> onComplete = null)
     {
+        bool isSuccess = true;
         System.Collections.Generic.List<string> pathList = new System.Collections.Generic.List<string>();
         string path1 = "/Hotfix.dll";
         string path2 = "/Hotfix.pdb";
@@ -80,9 +82,10 @@ public class UpdateDllManager
             UnityWebRequest req = UnityWebRequest.Get(path);
             req.SetRequestHeader("referer", NetWorkConfig.Referer);
             yield return req.SendWebRequest();
-            if (req.result == UnityWebRequest.Result.ConnectionError)
+            if (req.result == UnityWebRequest.Result.ConnectionError || req.responseCode != 200)
             {
                 Debug.LogFormat("获取{0}失败：{1}", path, req.error);
+                isSuccess = false;
                 yield return new WaitForEndOfFrame();
             }
             else if (req.responseCode == 200)
@@ -98,7 +101,7 @@ public class UpdateDllManager
         Debug.Log("Dll更新完成");
         if (onComplete != null)
         {
-            onComplete();
+            onComplete(isSuccess);
         }
     }
 
@@ -154,11 +157,20 @@ public class UpdateDllManager
         if (req.result == UnityWebRequest.Result.ConnectionError || req.result == UnityWebRequest.Result.ProtocolError)
         {
             Debug.Log("获取服务器版本失败：" + NetWorkConfig.ServerVersionUrl + req.error);
+            //无法获取线上版本，使用本地Dll
+            if (onComplate != null)
+            {
+                onComplate(false);
+            }
             yield break;
         }
         if (req.downloadHandler.text == "")
         {
             Debug.Log("版本更新中请稍后重试");
+            if (onComplate != null)
+            {
+                onComplate(false);
+            }
             yield break;
         }
         onlineVersion = new Version(req.downloadHandler.text); //"0.0.0.xxxxx"

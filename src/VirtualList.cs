@@ -177,6 +177,11 @@ public partial class VirtualList : MonoBehaviour
         m_Datas.Remove(data);
         ResetBound(getRectByNum(m_Datas.Count));
         ResetInstantiateItem();
+        //刷新显示中的项，移除后的数据前移，多出的项隐藏
+        for (int i = 0; i < m_InstantiateItems.Count; i++)
+        {
+            updateItem(m_CurrentIndex * PageScale + i, m_InstantiateItems[i].gameObject);
+        }
     }
 
     private void ResetPos()

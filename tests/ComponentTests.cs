@@ -76,9 +76,13 @@ public class ComponentTests : EngineTest
         Assert.Equal(new Vector2(100, 150), Content(list).sizeDelta);
         Assert.Equal(new[] { 0, 1, 2 }, m_Raised);
         Assert.True(list.transform.GetChild(2).gameObject.activeSelf);
+        m_Raised.Clear();
         list.RemoveDataItem("a");
         Assert.Equal(new Vector2(100, 100), Content(list).sizeDelta);
         Assert.Equal(new[] { "b", "c" }, data);
+        // The shown cells move up to the data left and the last one hides.
+        Assert.Equal(new[] { 0, 1 }, m_Raised);
+        Assert.False(list.transform.GetChild(2).gameObject.activeSelf);
     }
 
     [Fact]

@@ -89,6 +89,17 @@ public class StartTests : EngineTest
         return bytes;
     }
 
+    // A hot-fix from an earlier start, of the given version; returns the bytes of the dll and pdb.
+    byte[] LocalHotfix(string version)
+    {
+        var local = RandomBytes(100);
+        Directory.CreateDirectory(m_HotfixPath);
+        File.WriteAllText(m_HotfixPath + "version.txt", version);
+        File.WriteAllBytes(m_HotfixPath + "Hotfix.dll", local);
+        File.WriteAllBytes(m_HotfixPath + "Hotfix.pdb", local);
+        return local;
+    }
+
     [Fact]
     public void StartDownloadsTheNewHotfixAndLoadsItIntoTheDomain()
     {
@@ -110,11 +121,7 @@ public class StartTests : EngineTest
     public void TheLocalVersionDecidesWhetherToDownload(string appVersion, bool downloads, string versionAfter)
     {
         Application.version = appVersion;
-        var localDll = RandomBytes(100);
-        Directory.CreateDirectory(m_HotfixPath);
-        File.WriteAllText(m_HotfixPath + "version.txt", "1.0.0.7");
-        File.WriteAllBytes(m_HotfixPath + "Hotfix.dll", localDll);
-        File.WriteAllBytes(m_HotfixPath + "Hotfix.pdb", localDll);
+        var localDll = LocalHotfix("1.0.0.7");
         var app = New("App").AddComponent<App>();
 
         Assert.True(FramesUntil(() => app.AppDomain != null));
@@ -125,20 +132,35 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void AnUnreachableServerIsLoggedAndNothingLoads()
+    public void AFailedDownloadKeepsTheLocalVersionSoTheNextStartDownloadsAgain()
+    {
+        var localPdb = LocalHotfix("1.0.0.5");
+        Server.Files.TryRemove("/PC/Hotfix.pdb", out _);
+        using var log = new ConsoleCapture();
+        var app = New("App").AddComponent<App>();
+
+        Assert.True(FramesUntil(() => app.AppDomain != null));
+        Assert.Contains("/PC/Hotfix.pdb失败：HTTP/1.1 404", log.ToString());
+        Assert.Equal(m_OnlineDll, File.ReadAllBytes(m_HotfixPath + "Hotfix.dll"));
+        Assert.Equal(localPdb, File.ReadAllBytes(m_HotfixPath + "Hotfix.pdb"));
+        Assert.Equal("1.0.0.5", File.ReadAllText(m_HotfixPath + "version.txt"));
+    }
+
+    [Fact]
+    public void AnUnreachableServerIsLoggedAndTheLocalHotfixLoads()
     {
         var url = NetWorkConfig.ServerVersionUrl;
         NetWorkConfig.ServerVersionUrl = $"http://127.0.0.1:{TestResourceServer.FreePort()}/PC/version.txt";
         try
         {
+            var local = LocalHotfix("1.0.0.5");
             using var log = new ConsoleCapture();
             var app = New("App").AddComponent<App>();
 
-            Assert.True(FramesUntil(() => log.ToString().Contains("获取服务器版本失败")));
+            Assert.True(FramesUntil(() => app.AppDomain != null));
             Assert.Contains("获取服务器版本失败：" + NetWorkConfig.ServerVersionUrl, log.ToString());
-            Frames(10);
-            Assert.Null(app.AppDomain);
-            Assert.False(File.Exists(m_HotfixPath + "Hotfix.dll"));
+            Assert.Equal(local, File.ReadAllBytes(m_HotfixPath + "Hotfix.dll"));
+            Assert.Equal("1.0.0.5", File.ReadAllText(m_HotfixPath + "version.txt"));
         }
         finally
         {
@@ -147,16 +169,16 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void AnEmptyOnlineVersionWaitsForTheUpdateToFinish()
+    public void AnEmptyOnlineVersionLoadsTheLocalHotfixWithoutDownloading()
     {
         Server.Files["/PC/version.txt"] = new byte[0];
+        var local = LocalHotfix("1.0.0.5");
         using var log = new ConsoleCapture();
         var app = New("App").AddComponent<App>();
 
-        Assert.True(FramesUntil(() => log.ToString().Contains("版本更新中请稍后重试")));
-        Frames(10);
-        Assert.Null(app.AppDomain);
-        Assert.False(File.Exists(m_HotfixPath + "version.txt"));
+        Assert.True(FramesUntil(() => app.AppDomain != null));
+        Assert.Contains("版本更新中请稍后重试", log.ToString());
+        Assert.Equal(local, File.ReadAllBytes(m_HotfixPath + "Hotfix.dll"));
         Assert.Equal(new[] { "/PC/version.txt" }, Server.Requests.Select(r => r.Split(' ')[0]));
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -133,6 +134,28 @@ public class TextTests : EngineTest
         Assert.NotSame(image, chat.transform.GetChild(0).GetComponent<Image>());
     }
 
+    [Theory]
+    [InlineData("12.5", 12.5f)]
+    [InlineData("50%", 10f)]
+    public void AQuadSizeIsReadWithAPointInAnyCultureOrAsAPercentOfTheFontSize(string size, float pixels)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            var chat = Chat();
+            chat.text = "a<quad name=smile size=" + size + " width=1 />";
+
+            Assert.Equal(new Vector2(pixels, pixels), chat.transform.GetChild(0).GetComponent<Image>().rectTransform.sizeDelta);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     OutLineText Outlined(string text)
     {
         var label = New("label").AddComponent<OutLineText>();
@@ -146,7 +169,7 @@ public class TextTests : EngineTest
     [Fact]
     public void OutLineTextDrawsEightShiftedCopiesUnderEachGlyph()
     {
-        var label = Outlined("ab");
+        var label = Outlined("a<color=#00ff00>b</color>");
         label.m_OutLineColor = new Color(1, 0, 0);
         label.m_OutLineOffsetX = 2;
         label.m_OutLineOffsetY = 1;
@@ -166,10 +189,29 @@ public class TextTests : EngineTest
                     var vertex = outlined[(glyph * 9 + copy) * 4 + corner];
                     var original = plain[glyph * 4 + corner].position;
                     Assert.Equal(original + new Vector3(shifts[copy].Item1, shifts[copy].Item2, 0), vertex.position);
-                    Assert.Equal(copy < 8 ? (Color32)label.m_OutLineColor : (Color32)Color.white, vertex.color);
+                    Assert.Equal(copy < 8 ? (Color32)label.m_OutLineColor : plain[glyph * 4 + corner].color, vertex.color);
                 }
             }
         }
+        Assert.Equal(new Color32(0, 255, 0, 255), plain[4].color);
+    }
+
+    [Fact]
+    public void AnOutlineUnderAPixelPerfectCanvasIsDrawnOnTheRoundedGlyphs()
+    {
+        var canvas = New("canvas").AddComponent<Canvas>();
+        canvas.pixelPerfect = true;
+        // 201 wide, so the first glyph starts at x = -100.5.
+        var label = Outlined("ab");
+        label.rectTransform.sizeDelta = new Vector2(201, 300);
+        label.transform.SetParent(canvas.transform);
+        var plain = Vertices(label);
+        label.m_OutLine = true;
+        var outlined = Vertices(label);
+
+        Assert.Equal(-100, plain[0].position.x);
+        Assert.Equal(2 * 9 * 4, outlined.Count);
+        Assert.Equal(plain.Select(v => v.position), outlined.Where((v, i) => i / 4 % 9 == 8).Select(v => v.position));
     }
 
     [Fact]
@@ -184,6 +226,21 @@ public class TextTests : EngineTest
         Assert.Equal(new Vector2(90, 120), Centre(vertices, 1));
         Assert.Equal(new Vector2(70, 140), Centre(vertices, 3));
         Assert.Equal(new Vector2(70, 120), Centre(vertices, 4));
+    }
+
+    [Fact]
+    public void VerticalTextMovesEachOutlineWithItsGlyph()
+    {
+        var label = Outlined("ab\ncd");
+        label.IsVirtical = true;
+        label.m_OutLine = true;
+        label.m_OutLineOffsetX = 2;
+        label.m_OutLineOffsetY = 1;
+        var vertices = Vertices(label);
+
+        Assert.Equal(new Vector2(90, 140), Centre(vertices, 8));
+        Assert.Equal(new Vector2(70, 120), Centre(vertices, 4 * 9 + 8));
+        Assert.Equal(new Vector2(72, 121), Centre(vertices, 4 * 9));
     }
 
     [Fact]

@@ -89,6 +89,7 @@ namespace UnityEngine
         public int targetDisplay { get; set; }
         public float scaleFactor { get; set; } = 1;
         public float referencePixelsPerUnit { get; set; } = 100;
+        public bool pixelPerfect { get; set; }
     }
 
     public enum RuntimePlatform

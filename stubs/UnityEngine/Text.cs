@@ -1,7 +1,8 @@
 // Stand-in for Unity's Text, Font and TextGenerator. Not Unity: a plain text layout with no glyph
 // data, where every glyph advances half the font size. Like Unity's generator it yields four
 // vertices (top-left, top-right, bottom-right, bottom-left) per character, spaces and newlines
-// included; rich-text tags yield none and a <quad/> tag yields one quad.
+// included; rich-text tags yield none and a <quad/> tag yields one quad. <color=#rrggbb> colours
+// the glyphs up to its </color>; a named colour keeps the colour around it.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -54,19 +55,25 @@ namespace UnityEngine
             float x = left;
             float y = (1 - settings.pivot.y) * extents.y;
             m_Lines.Add(new UILineInfo());
+            var colors = new Stack<Color32>();
+            colors.Push(settings.color);
             for (int i = 0; i < str.Length; i++)
             {
                 var tag = settings.richText ? s_Tag.Match(str, i) : Match.Empty;
                 bool quad = tag.Success && tag.Value.StartsWith("<quad");
                 if (tag.Success)
                     i += tag.Length - 1;
+                if (tag.Success && tag.Value.StartsWith("<color="))
+                    colors.Push(tag.Value.StartsWith("<color=#") ? HexColor(tag.Value.Substring(8, 6)) : colors.Peek());
+                else if (tag.Value == "</color>" && colors.Count > 1)
+                    colors.Pop();
                 if (tag.Success && !quad)
                     continue;
                 bool newline = !quad && str[i] == '\n';
                 float width = newline ? 0 : advance;
                 if (extents.x > 0 && x > left && x + width > left + extents.x + 0.001f)
                     NewLine(ref x, ref y, left, lineHeight);
-                var color = (Color32)settings.color;
+                var color = colors.Peek();
                 m_Verts.Add(new UIVertex { position = new Vector3(x, y, 0), color = color });
                 m_Verts.Add(new UIVertex { position = new Vector3(x + width, y, 0), color = color });
                 m_Verts.Add(new UIVertex { position = new Vector3(x + width, y - settings.fontSize, 0), color = color });
@@ -77,6 +84,12 @@ namespace UnityEngine
                     NewLine(ref x, ref y, left, lineHeight);
             }
             return true;
+        }
+
+        static Color32 HexColor(string hex)
+        {
+            var rgb = Convert.ToInt32(hex, 16);
+            return new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb, 255);
         }
 
         void NewLine(ref float x, ref float y, float left, float lineHeight)

@@ -130,7 +130,12 @@ namespace UnityEngine.UI
         public virtual void SetAllDirty() { SetVerticesDirty(); }
         public virtual void SetVerticesDirty() { }
 
-        public Vector2 PixelAdjustPoint(Vector2 point) { return point; }
+        // Rounds to whole pixels under a pixel-perfect canvas, whose scale this stand-in takes as 1.
+        public Vector2 PixelAdjustPoint(Vector2 point)
+        {
+            var canvas = GetComponentInParent<Canvas>();
+            return canvas != null && canvas.pixelPerfect ? new Vector2(Mathf.Round(point.x), Mathf.Round(point.y)) : point;
+        }
 
         protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
 
