@@ -48,12 +48,12 @@ public class CustomLineRender : MonoBehaviour
 
         Vector3 P1 = m_kEnd * Offset1 + yDir * offset;
 
-        Vector3[] m_patf = BezierUtils.GetBeizerList(Vector3.zero, P1, m_kEnd, PointCount);
+        Vector3[] path = BezierUtils.GetBeizerList(Vector3.zero, P1, m_kEnd, PointCount);
 
         m_kLineRender.positionCount = PointCount + 1;
         for (int i = 0; i < PointCount + 1; i++)
         {
-            m_kLineRender.SetPosition(i, m_patf[i]);
+            m_kLineRender.SetPosition(i, path[i]);
         }
     }
 
@@ -73,13 +73,13 @@ public class CustomLineRender : MonoBehaviour
             path[0] = startPoint;
             for (int i = 1; i <= segmentNum; i++)
             {
-                Vector3 point = CalculateCubicBezierPoint(i * 1.0f / segmentNum, startPoint, controlPoint, endPoint);
+                Vector3 point = CalculateQuadraticBezierPoint(i * 1.0f / segmentNum, startPoint, controlPoint, endPoint);
                 path[i] = point;
             }
             return path;
         }
 
-        static Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+        static Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
         {
             float u = 1 - t;
             float tt = t * t;
