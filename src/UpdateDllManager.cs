@@ -122,7 +122,7 @@ public class UpdateDllManager
     #region 版本信息相关
     public void CheckVersion(UnityAction<bool> onComplate = null)
     {
-        App.Instance.StartCoroutine(progress(onComplate));
+        App.Instance.StartCoroutine(FetchOnlineVersion(onComplate));
     }
 
     //1、读取本地缓存版本
@@ -149,7 +149,7 @@ public class UpdateDllManager
     }
 
     //3、从服务器上拉到线上版本号
-    IEnumerator progress(UnityAction<bool> onComplate)
+    IEnumerator FetchOnlineVersion(UnityAction<bool> onComplate)
     {
         UnityWebRequest req = UnityWebRequest.Get(NetWorkConfig.ServerVersionUrl);
         req.SetRequestHeader("referer", NetWorkConfig.Referer);
