@@ -320,7 +320,7 @@ public class ChatText : Text, IPointerClickHandler
     /// <summary>
     /// Reduces each quad tag to a single "P", the one glyph a quad renders.
     /// </summary>
-    protected virtual string ClearQualOutputText(string outputText)
+    protected virtual string ClearQuadOutputText(string outputText)
     {
         s_TextBuilder.Length = 0;
 
@@ -351,8 +351,8 @@ public class ChatText : Text, IPointerClickHandler
         int valIndexCount = 0;
         // The first pass measures link indices on text where each quad is one character; the
         // string it builds is discarded.
-        string msgText = ClearQualOutputText(outputText);
-        // Reset only after ClearQualOutputText returns, because both use the same static builder.
+        string msgText = ClearQuadOutputText(outputText);
+        // Reset only after ClearQuadOutputText returns, because both use the same static builder.
         s_TextBuilder.Length = 0;
         foreach (Match match in s_HrefRegex.Matches(msgText))
         {
