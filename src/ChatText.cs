@@ -142,7 +142,6 @@ public class ChatText : Text, IPointerClickHandler
         foreach (Match match1 in s_QuadRegex.Matches(m_kHreOutputText))
         {
             match = match1;
-            int startIndex = match.Index;
             mImagelinkInfo = new ImagelinkInfo();
             // Each glyph has 4 vertices; +3 is the quad's bottom-left vertex, counted in the
             // displayed string.
@@ -206,7 +205,6 @@ public class ChatText : Text, IPointerClickHandler
         foreach (Match match1 in s_QuadRegex.Matches(ClearHreOutputText(m_kSourceText)))
         {
             match = match1;
-            int startIndex = match.Index;
             mImagelinkInfo = m_ImagesVertexIndex[count];
             count++;
             mImagelinkInfo.m_iEndIndex = (match.Index - index) * 4 + 3;
@@ -364,7 +362,7 @@ public class ChatText : Text, IPointerClickHandler
             hyperlinkInfo.m_iStartIndex = s_TextBuilder.Length * 4 - valIndexCount * 4;
 
             var tName = hyperlinkInfo.GetHrefAttribute("name") ?? "";
-            var color = hyperlinkInfo.GetHrefAttribute("color") ?? null;
+            var color = hyperlinkInfo.GetHrefAttribute("color");
             if (color != null)
             {
                 hyperlinkInfo.m_iRichStartIndex = s_TextBuilder.Length * 4 + ("<color=" + color + ">").Length * 4;
@@ -400,7 +398,7 @@ public class ChatText : Text, IPointerClickHandler
             hyperlinkInfo.m_iStartIndex = s_TextBuilder.Length * 4 - valIndexCount * 4;
              
             var tName = hyperlinkInfo.GetHrefAttribute("name") ?? "";
-            var color = hyperlinkInfo.GetHrefAttribute("color") ?? null;
+            var color = hyperlinkInfo.GetHrefAttribute("color");
             if (color != null)
             {
                 hyperlinkInfo.m_iRichStartIndex = s_TextBuilder.Length * 4 + ("<color=" + color + ">").Length * 4;
