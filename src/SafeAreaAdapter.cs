@@ -31,14 +31,14 @@ public class SafeAreaAdapter : MonoBehaviour
             float right = -Screen.width + Screen.safeArea.xMax;
             float top = -Screen.height + Screen.safeArea.yMax;
             right = -(left = Mathf.Max(Mathf.Abs(left), Mathf.Abs(right)));
-            float scale = 750f / Screen.height;
+            float scale = CameraAdaper.CANVAS_STANDARD_HEIGHT / Screen.height;
             bottom = top = 0;
             rectTrans.offsetMin = new Vector2(left * scale, bottom * scale);
             rectTrans.offsetMax = new Vector2(right * scale, top * scale);
         }
         else
         {
-            float scale = 750f / Screen.height;
+            float scale = CameraAdaper.CANVAS_STANDARD_HEIGHT / Screen.height;
             float bottom = 0;
             float top = 0;
             rectTrans.offsetMin = new Vector2(m_kScale * scale, bottom * scale);
